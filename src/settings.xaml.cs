@@ -12,10 +12,10 @@ using System.Windows.Media.Animation;
 using ShiftStates = SaiNode.Schema.SD.PersistRole.EnumShiftState;
 using Profile = SaiNode.Schema.SD.PersistScript;
 using RoleTypes = SaiNode.Schema.SD.PersistRole.EnumRoleType;
-using Zalvazo.DeviceSeeds;
-using Zalvazo.Devices;
-using Zalvazo.ProfileControl;
-using Zalvazo.Helpers;
+using Saitek.DeviceSeeds;
+using Saitek.Devices;
+using Saitek.ProfileControl;
+using Saitek.Helpers;
 
 namespace CTRLR
 {
@@ -77,7 +77,7 @@ namespace CTRLR
                 }
             }
         }
-        public Zalvazo.Branding.Mainstream.Programming ProgrammingReference
+        public Saitek.Branding.Mainstream.Programming ProgrammingReference
         {
             set
             {
@@ -96,8 +96,8 @@ namespace CTRLR
         byte[] m_batteryLevelData;
         ManualResetEvent m_exitBatteryLevelRequests = new ManualResetEvent(false);
 
-        Zalvazo.Branding.Mainstream.Programming m_programmingReference = null;
-        Zalvazo.Helpers.Threading m_threadHelper = new Threading();
+        Saitek.Branding.Mainstream.Programming m_programmingReference = null;
+        Saitek.Helpers.Threading m_threadHelper = new Threading();
         #endregion
 
         public Settings()
@@ -143,10 +143,10 @@ namespace CTRLR
 
             // Register for events
             w_mouseAxesSensitivity.MouseXValueUpdated += new EventHandler(Event_MouseXSensivity_Changed);
-            w_mouseAxesSensitivity.MouseYValueUpdated += new EventHandler(Event_MouseXSensivity_Changed);
+            w_mouseAxesSensitivity.MouseYValueUpdated += new EventHandler(Event_MouseYSensivity_Changed);
 
-            Zalvazo.ProfileEvents.EventsInstance.Events.NewProfileData.Register(Event_NewProfileData);
-            Zalvazo.ProfileEvents.EventsInstance.Events.ControlDataChange.Register(Event_ControlDataChange);
+            Saitek.ProfileEvents.EventsInstance.Events.NewProfileData.Register(Event_NewProfileData);
+            Saitek.ProfileEvents.EventsInstance.Events.ControlDataChange.Register(Event_ControlDataChange);
         }
 
         /// <summary>
@@ -159,10 +159,10 @@ namespace CTRLR
 
             // Unregister for events 
             w_mouseAxesSensitivity.MouseXValueUpdated -= new EventHandler(Event_MouseXSensivity_Changed);
-            w_mouseAxesSensitivity.MouseYValueUpdated -= new EventHandler(Event_MouseXSensivity_Changed);
+            w_mouseAxesSensitivity.MouseYValueUpdated -= new EventHandler(Event_MouseYSensivity_Changed);
 
-            Zalvazo.ProfileEvents.EventsInstance.Events.NewProfileData.Unregister(Event_NewProfileData);
-            Zalvazo.ProfileEvents.EventsInstance.Events.ControlDataChange.Unregister(Event_ControlDataChange);
+            Saitek.ProfileEvents.EventsInstance.Events.NewProfileData.Unregister(Event_NewProfileData);
+            Saitek.ProfileEvents.EventsInstance.Events.ControlDataChange.Unregister(Event_ControlDataChange);
         }
 
         #region Mouse Assignment
@@ -172,7 +172,7 @@ namespace CTRLR
             // With no ControlList, the selectors stay empty and the assignment events are never
             // subscribed. The matching -= in UninitializeMouseAssignment is then a no-op, since
             // removing a handler that was never added does nothing in C#.
-            SaiNode.Schema.SD.ControlList ctrlList = Zalvazo.DeviceSeeds.Seeds.Instance.CurSeed.Controller.FindChildRecursive(SaiNode.Schema.SD.ControlList.StaticTag) as SaiNode.Schema.SD.ControlList;
+            SaiNode.Schema.SD.ControlList ctrlList = Saitek.DeviceSeeds.Seeds.Instance.CurSeed.Controller.FindChildRecursive(SaiNode.Schema.SD.ControlList.StaticTag) as SaiNode.Schema.SD.ControlList;
             if (ctrlList == null)
             {
                 return;
@@ -687,7 +687,7 @@ namespace CTRLR
         /// New Profile activated or programming started.
         /// </summary>
         /// <param name="args"></param>
-        void Event_NewProfileData(Zalvazo.CustomArgs.NewProfileDataArgs args)
+        void Event_NewProfileData(Saitek.CustomArgs.NewProfileDataArgs args)
         {
             CheckAndSetEnabledStatus();
             UpdateUiWithProfileMouseAssignments();
@@ -697,7 +697,7 @@ namespace CTRLR
         /// Profile data has changed.
         /// </summary>
         /// <param name="args"></param>
-        void Event_ControlDataChange(Zalvazo.CustomArgs.ControlDataChangeArgs args)
+        void Event_ControlDataChange(Saitek.CustomArgs.ControlDataChangeArgs args)
         {
             // Check to see if this is a control assignment change.
             if (args.Data is SaiNode.Schema.SD.ControlProgrammable)
@@ -847,7 +847,7 @@ namespace CTRLR
         {
             // This only broadcasts the activate command; the panel itself writes nothing to the
             // device here.
-            Zalvazo.ProfileEvents.EventsInstance.Events.Command_ActivateProfile.Broadcast(new Zalvazo.CustomArgs.NoArgs());
+            Saitek.ProfileEvents.EventsInstance.Events.Command_ActivateProfile.Broadcast(new Saitek.CustomArgs.NoArgs());
         }
         #endregion
     }
