@@ -16,7 +16,7 @@ namespace Saitek.ProfileControl
   {
     public static ProfileParts Instance { get; } = new ProfileParts();
 
-    public PersistRole.EnumShiftState ShiftState { get; internal set; }
+    public PersistRole.EnumShiftState ShiftState { get; }
 
     internal PersistScript Profile { get; set; }
   }
