@@ -202,19 +202,41 @@ namespace Saitek.Branding.Mainstream
   }
 
   /// <summary>
+  /// A control whose events follow the user's changes only, never the values that code sets.
+  /// </summary>
+  public abstract class UserChangedControl : UserControl
+  {
+    private bool m_settingValues;
+
+    protected void RaiseIfUserChanged(EventHandler handler)
+    {
+      if (!this.m_settingValues)
+      {
+        handler?.Invoke(this, EventArgs.Empty);
+      }
+    }
+
+    protected void SetByCode(Action set)
+    {
+      this.m_settingValues = true;
+      set();
+      this.m_settingValues = false;
+    }
+  }
+
+  /// <summary>
   /// Two sliders. MouseXValueUpdated and MouseYValueUpdated follow the user's moves only.
   /// </summary>
-  public class MouseAxesSensitivity : UserControl
+  public class MouseAxesSensitivity : UserChangedControl
   {
     private readonly Slider m_x = new Slider();
     private readonly Slider m_y = new Slider();
-    private bool m_settingValues;
 
     public MouseAxesSensitivity()
     {
       this.Content = new StackPanel { Children = { this.m_x, this.m_y } };
-      this.m_x.ValueChanged += (sender, e) => this.Moved(this.MouseXValueUpdated);
-      this.m_y.ValueChanged += (sender, e) => this.Moved(this.MouseYValueUpdated);
+      this.m_x.ValueChanged += (sender, e) => this.RaiseIfUserChanged(this.MouseXValueUpdated);
+      this.m_y.ValueChanged += (sender, e) => this.RaiseIfUserChanged(this.MouseYValueUpdated);
     }
 
     public event EventHandler MouseXValueUpdated;
@@ -224,17 +246,17 @@ namespace Saitek.Branding.Mainstream
     public double XAxisValue
     {
       get { return this.m_x.Value; }
-      set { this.Set(() => this.m_x.Value = value); }
+      set { this.SetByCode(() => this.m_x.Value = value); }
     }
 
     public double XAxisMinimum
     {
-      set { this.Set(() => this.m_x.Minimum = value); }
+      set { this.SetByCode(() => this.m_x.Minimum = value); }
     }
 
     public double XAxisMaximum
     {
-      set { this.Set(() => this.m_x.Maximum = value); }
+      set { this.SetByCode(() => this.m_x.Maximum = value); }
     }
 
     public bool DisableXAxis
@@ -245,17 +267,17 @@ namespace Saitek.Branding.Mainstream
     public double YAxisValue
     {
       get { return this.m_y.Value; }
-      set { this.Set(() => this.m_y.Value = value); }
+      set { this.SetByCode(() => this.m_y.Value = value); }
     }
 
     public double YAxisMinimum
     {
-      set { this.Set(() => this.m_y.Minimum = value); }
+      set { this.SetByCode(() => this.m_y.Minimum = value); }
     }
 
     public double YAxisMaximum
     {
-      set { this.Set(() => this.m_y.Maximum = value); }
+      set { this.SetByCode(() => this.m_y.Maximum = value); }
     }
 
     public bool DisableYAxis
@@ -269,38 +291,22 @@ namespace Saitek.Branding.Mainstream
     public void ApplyLocalizationStrings()
     {
     }
-
-    private void Moved(EventHandler handler)
-    {
-      if (!this.m_settingValues)
-      {
-        handler?.Invoke(this, EventArgs.Empty);
-      }
-    }
-
-    private void Set(Action set)
-    {
-      this.m_settingValues = true;
-      set();
-      this.m_settingValues = false;
-    }
   }
 
   /// <summary>
   /// Two lists of (id, text) items. XAxisAssignmentChanged and YAxisAssignmentChanged follow the
   /// user's picks only.
   /// </summary>
-  public class MouseAxisAssignment : UserControl
+  public class MouseAxisAssignment : UserChangedControl
   {
     private readonly ComboBox m_x = new ComboBox();
     private readonly ComboBox m_y = new ComboBox();
-    private bool m_settingValues;
 
     public MouseAxisAssignment()
     {
       this.Content = new StackPanel { Children = { this.m_x, this.m_y } };
-      this.m_x.SelectionChanged += (sender, e) => this.Picked(this.XAxisAssignmentChanged);
-      this.m_y.SelectionChanged += (sender, e) => this.Picked(this.YAxisAssignmentChanged);
+      this.m_x.SelectionChanged += (sender, e) => this.RaiseIfUserChanged(this.XAxisAssignmentChanged);
+      this.m_y.SelectionChanged += (sender, e) => this.RaiseIfUserChanged(this.YAxisAssignmentChanged);
     }
 
     public event EventHandler XAxisAssignmentChanged;
@@ -344,10 +350,11 @@ namespace Saitek.Branding.Mainstream
 
     public void Clear()
     {
-      this.m_settingValues = true;
-      this.m_x.Items.Clear();
-      this.m_y.Items.Clear();
-      this.m_settingValues = false;
+      this.SetByCode(() =>
+      {
+        this.m_x.Items.Clear();
+        this.m_y.Items.Clear();
+      });
     }
 
     /// <summary>
@@ -378,17 +385,7 @@ namespace Saitek.Branding.Mainstream
 
     private void Select(ComboBox list, uint id)
     {
-      this.m_settingValues = true;
-      list.SelectedItem = Find(list, id);
-      this.m_settingValues = false;
-    }
-
-    private void Picked(EventHandler handler)
-    {
-      if (!this.m_settingValues)
-      {
-        handler?.Invoke(this, EventArgs.Empty);
-      }
+      this.SetByCode(() => list.SelectedItem = Find(list, id));
     }
   }
 }
