@@ -609,8 +609,10 @@ namespace CTRLR
                 return;
             }
 
-            // Signal thread to end.
+            // Signal thread to end, and wait for it so that it has left SetReport and reset the
+            // event before the endpoint is disposed or a new request thread starts.
             m_exitBatteryLevelRequests.Set();
+            m_batteryLevelRequestThread.Join();
 
             // Kill HID reader thread
             if (m_hidReader != null)
