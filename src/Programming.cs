@@ -246,9 +246,7 @@ namespace CTRLR
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
     void IComponentConnector.Connect(int connectionId, object target)
     {
-      int num = connectionId;
-
-      switch (num)
+      switch (connectionId)
       {
         case 1:
           this.ShowPage2_BeginStoryboard = (BeginStoryboard)target;

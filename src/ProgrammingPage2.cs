@@ -45,9 +45,8 @@ namespace CTRLR
       {
         this.w_microCtrlrImage.Visibility = Visibility.Hidden;
         this.w_ctrlrImage.Visibility = Visibility.Hidden;
-        Programming.DeviceType deviceType = value;
 
-        switch (deviceType)
+        switch (value)
         {
           case Programming.DeviceType.CTRLR:
             this.w_ctrlrImage.Visibility = Visibility.Visible;
@@ -80,9 +79,7 @@ namespace CTRLR
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
     void IComponentConnector.Connect(int connectionId, object target)
     {
-      int num = connectionId;
-
-      switch (num)
+      switch (connectionId)
       {
         case 1:
           this.UserControl = (ProgrammingPage2)target;
