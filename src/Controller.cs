@@ -159,13 +159,13 @@ namespace CTRLR
     }
 
     /// <summary>
-    /// catchall records that the device was opened, replaced, lost, or failed to open. Only then
-    /// are the other parts told and updates checked again. If nothing is plugged in, it is set
-    /// every time, even when there was no device before.
+    /// deviceChanged records that the device was opened, replaced, lost, or failed to open. Only
+    /// then are the other parts told and updates checked again. If nothing is plugged in, it is
+    /// set every time, even when there was no device before.
     /// </summary>
     private void UpdateDevice()
     {
-      bool catchall = false;
+      bool deviceChanged = false;
       if (Seeds.Instance.CurSeedPluggedIn)
       {
         try
@@ -173,7 +173,7 @@ namespace CTRLR
           if (this.m_device == null)
           {
             this.m_device = new TorontoDevice(Seeds.Instance.PluggedInSeed.LinkName);
-            catchall = true;
+            deviceChanged = true;
           }
           else
           {
@@ -183,7 +183,7 @@ namespace CTRLR
             {
               this.m_device.Close();
               this.m_device = new TorontoDevice(Seeds.Instance.PluggedInSeed.LinkName);
-              catchall = true;
+              deviceChanged = true;
             }
           }
         }
@@ -191,7 +191,7 @@ namespace CTRLR
         {
           // A failed open leaves no device, and the other parts are still told about it.
           this.m_device = null;
-          catchall = true;
+          deviceChanged = true;
         }
       }
       else
@@ -202,10 +202,10 @@ namespace CTRLR
         }
 
         this.m_device = null;
-        catchall = true;
+        deviceChanged = true;
       }
 
-      if (catchall)
+      if (deviceChanged)
       {
         this.m_settings.Device = this.m_device;
         this.m_ctrlrProgramming.Device = this.m_device;
