@@ -264,10 +264,10 @@ namespace CTRLR
       switch (e.PackageType)
       {
         case PackageUpdate.PackageType.Driver:
-          this.m_softwareUpdateFound = e.UpdateAvaiable;
+          this.m_driverUpdateFound = e.UpdateAvaiable;
           break;
         case PackageUpdate.PackageType.Software:
-          this.m_driverUpdateFound = e.UpdateAvaiable;
+          this.m_softwareUpdateFound = e.UpdateAvaiable;
           break;
       }
 
