@@ -42,7 +42,7 @@ namespace CTRLR
         /// Compared with a control's Hid to pick out the D-pad control, and passed to AssignMouse
         /// as its control id.
         /// </summary>
-        const uint POV = (uint)0x00010039;
+        const uint POV = 0x00010039;
         #endregion
 
         #region Properties
@@ -676,11 +676,10 @@ namespace CTRLR
         /// <param name="args"></param>
         void UpdateBattery(object[] args)
         {
-            // The array holds a boxed byte, so it must be unboxed as byte first. Casting it
-            // straight to uint would throw InvalidCastException.
-            var Percentage = (byte)args[0];
-            // A value outside 0–100 is passed to the gauge as is.
-            w_battery.Percentage = (uint)Percentage;
+            // The array holds a boxed byte, so it must be unboxed as byte. Casting it straight to
+            // uint would throw InvalidCastException. A value outside 0–100 is passed to the gauge
+            // as is.
+            w_battery.Percentage = (byte)args[0];
         }
         #endregion
 
